@@ -1,0 +1,18 @@
+using System;
+using ClosedXML.Excel;
+
+class Program {
+
+    static void Run(string[] args) {
+
+        Console.WriteLine("BRILATIX");
+
+
+
+        // Data loading is delegated to DataOT; the label prints first.
+        RPTOT.DataOT c = new RPTOT.DataOT();
+        c.CargarInfoExcel();
+
+    }
+
+}
