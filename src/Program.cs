@@ -3,7 +3,7 @@ using ClosedXML.Excel;
 
 class Program {
 
-    static void Run(string[] args) {
+    static void Main(string[] args) {
 
         Console.WriteLine("BRILATIX");
 

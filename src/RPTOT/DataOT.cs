@@ -18,7 +18,7 @@ namespace RPTOT
             // directory, not the executable's folder. Starting the tool from somewhere else makes
             // every loader report a missing file.
             string Directorio = Directory.GetCurrentDirectory();
-            string ruta_Carpeta = @"Recursos\";
+            string ruta_Carpeta = "Recursos" + Path.DirectorySeparatorChar;
             string ZMM_COMPRA = "ZMM_COMPRA.xlsx";
             string CONPR = "CONPR.xlsx";
             string HIS_PEDIDO = "HIS_PEDIDO.xlsx";

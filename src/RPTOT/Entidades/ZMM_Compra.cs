@@ -1,0 +1,75 @@
+namespace RPTOT.Entidades
+{
+    public class ZMM_Compra
+    {
+        public string Sociedad { get; set; }
+        public string Centro { get; set; }
+        public string NombreEmpresa { get; set; }
+        public string NumeroDeNecesidad { get; set; }
+        public string Solicitante { get; set; }
+        public string DocumentoCompras { get; set; }
+        public string Posición { get; set; }
+        public string Orden { get; set; }
+        public string ElementoPEP { get; set; }
+        public string DescripciónDeLaDenominación { get; set; }
+        public string PedCreadoEl { get; set; }
+        public string SolicitudDePedido { get; set; }
+        public string PosSolicitudPedido { get; set; }
+        public string FechaDeSolicitud { get; set; }
+        public string Material { get; set; }
+        public string TextoBreve { get; set; }
+        public string UnidadMedidaPedido { get; set; }
+        public string TipoDeImputación { get; set; }
+        public string IndicadorImpuestos { get; set; }
+        public string ValorNetoDePedido { get; set; }
+        public string Moneda { get; set; }
+        public string CantidadDePedido { get; set; }
+        public string SeHaCanceladoLaPosición { get; set; }
+        public string ValorNetoPedMonLocal { get; set; }
+        public string CuentaDeMayor { get; set; }
+        public string PosPresupuestaria { get; set; }
+        public string CentroDeCoste { get; set; }
+        public string TextoBreveCeCo { get; set; }
+        public string Proveedor { get; set; }
+        public string Nombre1 { get; set; }
+        public string CondicionesDePago { get; set; }
+        public string DenominaciónCondiciónDePago { get; set; }
+        public string DocEM { get; set; }
+        public string FechaContableEM { get; set; }
+        public string ClaseDeMovimiento { get; set; }
+        public string DocMIRO { get; set; }
+        public string FeContabMIRO { get; set; }
+        public string NumeroDeLaFactura { get; set; }
+        public string DocumentoFinancieroFI { get; set; }
+        public string FechaDeDocumentoFI { get; set; }
+        public string DocumentoDePago { get; set; }
+        public string FechaDocumentoPago { get; set; }
+        public string VíaDePago { get; set; }
+        public string TipoCambioMoneda { get; set; }
+        public string Fondos { get; set; }
+        public string Almacén { get; set; }
+        public string NMatProveedor { get; set; }
+        public string IndBorrSolPed { get; set; }
+        public string CreadoPor { get; set; }
+        public string NombreDelSolicitante { get; set; }
+        public string IndBorrPedido { get; set; }
+        public string ClaseDePedido { get; set; }
+        public string EmisorDeFactura { get; set; }
+        public string GrupoDeCompras { get; set; }
+        public string DenominaciónGrpComp { get; set; }
+        public string PrecioNetoUnitario { get; set; }
+        public string ActivoFijo { get; set; }
+        public string ClaveDeReferencia { get; set; }
+        public string EjercDocumentoMat { get; set; }
+        public string PosiciónDocEM { get; set; }
+        public string EMCreadoPor { get; set; }
+        public string CantidadEntrada { get; set; }
+        public string DocFinEM { get; set; }
+        public string PosDocMIRO { get; set; }
+        public string ClaseDocMIRO { get; set; }
+        public string IndicadorDeAnuladoMIRO { get; set; }
+        public string Estatus { get; set; }
+        public string idUnico { get; set; }
+        public string idReferencia { get; set; }
+    }
+}
