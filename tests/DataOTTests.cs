@@ -36,10 +36,12 @@ namespace RPTOT.Tests
                 Compra("4500", "10", "5002", "101", "P-001", "PR-1"),
                 Compra("4500", "10", "5003", "102", "P-001", "PR-1"),
                 Compra("4500", "10", "5004", "101", "P-999", "PR-1"),
-                Compra("4600", "20", "5005", "101", "P-001", "PR-2"));
+                Compra("4600", "20", "5005", "101", "P-003", "PR-2"));
             CrearLibro("HIS_PEDIDO.xlsx", 78, new Fila { [13] = "4500", [14] = "10", [28] = 12.5, [36] = "6100" });
             CrearLibro("CONPR.xlsx", 21, new Fila { [1] = "PR-1", [2] = "OT-9" });
-            CrearLibro("PEP.xlsx", 115, new Fila { [1] = "P-001", [2] = "P-001", [3] = "Obra uno" });
+            CrearLibro("PEP.xlsx", 115,
+                new Fila { [1] = "P-001", [2] = "P-001", [3] = "Obra uno" },
+                new Fila { [1] = "INT-003", [2] = "P-003", [3] = "Obra tres" });
 
             new DataOT().CargarInfoExcel();
 
@@ -50,6 +52,9 @@ namespace RPTOT.Tests
             Assert.Equal("6100", filas[0]["CuentaDeMayor"]);
             Assert.Equal("OT-9", filas[0]["OrdenTrabajo"]);
             Assert.Equal("Obra uno", filas[0]["DescripciónPEP"]);
+            Assert.Equal("5105000001", filas[0]["VerificaciónDeFactura"]);
+            Assert.Equal("2026-01-05", filas[0]["FeContabilización"]);
+            Assert.Equal("Obra tres", filas[2]["DescripciónPEP"]);
             Assert.Equal("", filas[2]["ValorNetoDePedido"]);
             Assert.Equal("", filas[2]["ValorNetoDelPedidoEnMXN"]);
             Assert.Equal("", filas[2]["CuentaDeMayor"]);

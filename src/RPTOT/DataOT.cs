@@ -76,17 +76,13 @@ namespace RPTOT
                 // instead of being written.
                 var dataPEP = dataPep.Where(x => x.ElementoPEP2 == item.ElementoPEP).FirstOrDefault();
 
-                // Inside this branch, the description lookup below searches ElementoPEP1, not
-                // ElementoPEP2. If ElementoPEP2 matched but no row has a matching ElementoPEP1,
-                // First() throws and the whole run stops before any workbook is written.
                 if (dataPEP != null)
                 {
                     // Net value is the history unit price times the quantity of this purchase
                     // line. The value in local currency multiplies that by this line's exchange
                     // rate. For example, price 12.50, quantity 4 and rate 17.2 give 50.00 and
                     // 860.00. Convert.ToDecimal parses with the current culture, and an empty or
-                    // non-numeric cell throws, which aborts the run. VerificaciónDeFactura and
-                    // FeContabilización both take FeContabMIRO.
+                    // non-numeric cell throws, which aborts the run.
                     var reporte = new Reporte
                     {
                         Sociedad = item.Sociedad,
@@ -98,7 +94,7 @@ namespace RPTOT
                         PosiciónDeDocCompras = item.Posición,
                         OrdenTrabajo = dataCONPR != null ? dataCONPR.OrdenTrabajo : "",
                         ElementoPEP = item.ElementoPEP,
-                        DescripciónPEP = dataPep.Where(x => x.ElementoPEP1 == item.ElementoPEP).First().Denominación,
+                        DescripciónPEP = dataPEP.Denominación,
                         CreadoEl = item.PedCreadoEl,
                         SolicitudDePedido = item.SolicitudDePedido,
                         PosSolicitudPedido = item.PosSolicitudPedido,
@@ -126,7 +122,7 @@ namespace RPTOT
                         EntradaDeMercancía = item.DocEM,
                         FeContabilizaciónEM = item.FechaContableEM,
                         ClaseDeMovimiento = item.ClaseDeMovimiento,
-                        VerificaciónDeFactura = item.FeContabMIRO,
+                        VerificaciónDeFactura = item.DocMIRO,
                         FeContabilización = item.FeContabMIRO,
                         NúmeroDeLaFactura = item.NumeroDeLaFactura,
                         CuentaPorPagar = item.DocumentoFinancieroFI,
@@ -711,13 +707,11 @@ namespace RPTOT
             try
             {
                 // Verificar el sistema operativo y usar el comando adecuado
-                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                if (Environment.OSVersion.Platform == PlatformID.Unix && !OperatingSystem.IsMacOS())
                 {
-                    // On .NET 6, Environment.OSVersion.Platform reports Unix for macOS too. macOS
-                    // therefore takes this branch as well, and xdg-open must be installed.
                     System.Diagnostics.Process.Start("xdg-open", ruta);
                 }
-                else if (Environment.OSVersion.Platform == PlatformID.MacOSX)
+                else if (OperatingSystem.IsMacOS())
                 {
                     System.Diagnostics.Process.Start("open", ruta);
                 }
