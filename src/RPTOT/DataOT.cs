@@ -42,7 +42,7 @@ namespace RPTOT
             Console.WriteLine("Cargando CONPR");
             dataP = ObtenerDatosConPr(rutaCONPR);
             Console.WriteLine("Cargando HIS_PEDIDO");
-            datosHIS_PEDIDO = ObtenerDatosHIs(rutaHIS_PEDIDO);
+            datosHIS_PEDIDO = ObtenerDatosHis(rutaHIS_PEDIDO);
             Console.WriteLine("Cargando PEP");
             dataPep = ObtenerDatosPep(rutaPEP);
 
@@ -355,7 +355,7 @@ namespace RPTOT
         /// Prices, quantities and rates are kept as strings and are converted only when the report
         /// values are computed.
         /// </summary>
-        private List<His_Pedido> ObtenerDatosHIs(string dataHIS_PEDIDO)
+        private List<His_Pedido> ObtenerDatosHis(string dataHIS_PEDIDO)
         {
             List<His_Pedido> datosHIS_PEDIDO = new List<His_Pedido>();
             if (File.Exists(dataHIS_PEDIDO))
