@@ -22,25 +22,25 @@ namespace RPTOT
             string ZMM_COMPRA = "ZMM_COMPRA.xlsx";
             string CONPR = "CONPR.xlsx";
             string HIS_PEDIDO = "HIS_PEDIDO.xlsx";
-            string PED = "PEP.xlsx";
+            string PEP = "PEP.xlsx";
 
 
 
             List<Reporte> reportes = new List<Reporte>();
             List<ZMM_Compra> actualizaciones = new List<ZMM_Compra>();
-            List<ConPR> dataP = new List<ConPR>();
+            List<ConPR> datosCONPR = new List<ConPR>();
             List<His_Pedido> datosHIS_PEDIDO = new List<His_Pedido>();
       
             List<PEP> dataPep = new List<PEP>();
             string rutaZMMCompra = Path.Combine(Directorio, ruta_Carpeta + ZMM_COMPRA);
             string rutaCONPR = Path.Combine(Directorio, ruta_Carpeta + CONPR);
             string rutaHIS_PEDIDO = Path.Combine(Directorio, ruta_Carpeta + HIS_PEDIDO);
-            string rutaPEP = Path.Combine(Directorio, ruta_Carpeta + PED);
+            string rutaPEP = Path.Combine(Directorio, ruta_Carpeta + PEP);
 
             Console.WriteLine("Cargando ZMM_COMPRA");
             var dataZMM_Compra = ObtenerDatosZMM(rutaZMMCompra);
             Console.WriteLine("Cargando CONPR");
-            dataP = ObtenerDatosConPr(rutaCONPR);
+            datosCONPR = ObtenerDatosConPr(rutaCONPR);
             Console.WriteLine("Cargando HIS_PEDIDO");
             datosHIS_PEDIDO = ObtenerDatosHis(rutaHIS_PEDIDO);
             Console.WriteLine("Cargando PEP");
@@ -70,7 +70,7 @@ namespace RPTOT
                 // Requisitions are matched on the raw NumeroDeNecesidad, before the dash
                 // replacement done for display. Only the first match supplies the work order, and
                 // the column is blank when none matches.
-                var dataCONPR = dataP.Where(x => x.AribaRequisitionNumber == item.NumeroDeNecesidad).FirstOrDefault();
+                var dataCONPR = datosCONPR.Where(x => x.AribaRequisitionNumber == item.NumeroDeNecesidad).FirstOrDefault();
                 // A row reaches the report only if its ElementoPEP equals some ElementoPEP2 value
                 // in the project file. Rows without a match are set aside in actualizaciones
                 // instead of being written.
