@@ -58,9 +58,7 @@ namespace RPTOT
                 .ToList();
 
 
-            var datosConUnica = datosFiltrados.ToList();
-
-            foreach (var item in datosConUnica)
+            foreach (var item in datosFiltrados)
             {
                 // The history match uses idReferencia, which is purchasing document plus item
                 // without the receipt number. Every receipt on one item therefore takes the same
