@@ -10,8 +10,8 @@ class Program {
 
 
         // Data loading is delegated to DataOT; the label prints first.
-        RPTOT.DataOT c = new RPTOT.DataOT();
-        c.CargarInfoExcel();
+        RPTOT.DataOT dataOT = new RPTOT.DataOT();
+        dataOT.CargarInfoExcel();
 
     }
 
